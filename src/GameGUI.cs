@@ -90,7 +90,7 @@ public class GameGUI : MonoBehaviour {
     {
         allActiveUnits = GameController.instance.AllActiveUnits;
 
-        if (GameController.instance.gameState == GameController.GameStates.Waiting)
+        if (GameController.instance.gameState == GameController.GameStates.Start)
         {
             bPreGameActive = true;
         }

@@ -45,7 +45,7 @@ public class Waypoint : MonoBehaviour {
 
     public void WaypointSelect() //user has requested info about the waypoint and any units on it
     {
-        if (GameController.instance.gameState == GameController.GameStates.Waiting)
+        if (GameController.instance.gameState == GameController.GameStates.Start)
         {
             return;
         }
@@ -210,7 +210,7 @@ public class Waypoint : MonoBehaviour {
     {
         // During the pre-game countdown selection is frozen, so deselect leaves everything as it
         // is.
-        if (GameController.instance.gameState == GameController.GameStates.Waiting)
+        if (GameController.instance.gameState == GameController.GameStates.Start)
             return;
 
         if(currentPositionedUnit!=null)

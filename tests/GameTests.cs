@@ -107,6 +107,7 @@ public class GameTests
 		Waypoint back = Play.Point(1, 0);
 		Assert.DoesNotContain(back, Game.Player1FreeWaypoints);
 		Assert.Same(Game.Player1ActiveUnits[4], back.currentPositionedUnit.gameObject);
+		Assert.True((back.transform.position - back.currentPositionedUnit.transform.position).magnitude < 0.01f);
 		Assert.Null(Play.Point(0, 2).currentPositionedUnit);
 	}
 
@@ -146,6 +147,7 @@ public class GameTests
 		Assert.True(unit.activeSelf);
 		Assert.Contains(unit, Game.Player2ActiveUnits);
 		Assert.Empty(Game.Player2InactiveUnits);
+		Assert.Equal(4, Game.Player2Units.Count);
 	}
 
 	[Fact]

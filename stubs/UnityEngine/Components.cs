@@ -34,7 +34,7 @@ namespace UnityEngine
 				foreach (GameObject g in Host.scene)
 				{
 					Camera c = g.GetComponent<Camera>();
-					if (c != null && c.enabled && g.live && g.activeInHierarchy) return c;
+					if (c != null && c.enabled && g.activeInScene) return c;
 				}
 				return null;
 			}

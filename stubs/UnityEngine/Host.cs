@@ -79,7 +79,7 @@ namespace UnityEngine
 
 		static bool Runs(MonoBehaviour b)
 		{
-			return b.enabled && b.gameObject.live && b.gameObject.activeInHierarchy;
+			return b.enabled && b.gameObject.activeInScene;
 		}
 
 		/// <summary>Calls the component's method of that name, private ones included, if it has one.</summary>

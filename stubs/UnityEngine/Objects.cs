@@ -69,6 +69,9 @@ namespace UnityEngine
 			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
+		/// <summary>Live and active: what gets messages and what Find sees.</summary>
+		internal bool activeInScene { get { return live && activeInHierarchy; } }
+
 		Component Attach(Component c)
 		{
 			c.gameObject = this;
@@ -104,7 +107,7 @@ namespace UnityEngine
 				else if (t != typeof(string) && (t.IsDefined(typeof(SerializableAttribute), false) || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))))
 					f.SetValue(c, Activator.CreateInstance(t));
 			}
-			if (live && activeInHierarchy) Host.Send(c, "Awake");
+			if (activeInScene) Host.Send(c, "Awake");
 			return c;
 		}
 
@@ -146,12 +149,12 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			return Host.scene.Find(g => g.live && g.activeInHierarchy && g.name == name);
+			return Host.scene.Find(g => g.activeInScene && g.name == name);
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			return Host.scene.FindAll(g => g.live && g.activeInHierarchy && g.tag == tag).ToArray();
+			return Host.scene.FindAll(g => g.activeInScene && g.tag == tag).ToArray();
 		}
 	}
 

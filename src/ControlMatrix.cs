@@ -248,10 +248,10 @@ public class ControlMatrix : MonoBehaviour {
 						if(actionWaypoint.currentPositionedUnit == null)
 							return false;
 						
-						// Selecting the same waypoint again deselects it. bUseAbilityActive is
-						// still set to true in that case.
+						// Selecting the same waypoint again deselects it, and that leaves ability
+						// mode.
 						WaypointSelect(actionWaypoint);
-						bUseAbilityActive = true;
+						bUseAbilityActive = actionWaypoint.bActiveWaypoint;
 						return true;
 					}
 					

@@ -76,8 +76,7 @@ public class GameGUI : MonoBehaviour {
 
     void Start()
     {
-        // The screen size is cached once at start, but parts of the health bar use the live Screen
-        // size, so a resize makes them disagree.
+        // The screen size is cached once at start and sizes the health bars.
         sWidth = Screen.width;
         sHeight = Screen.height;
         StartCoroutine(Fade(true, guiFade.inTime));
@@ -85,6 +84,7 @@ public class GameGUI : MonoBehaviour {
 
     bool bPreGameActive;
     bool bEndGameActive;
+    bool bFadingOut;
 
     void Update()
     {
@@ -150,10 +150,10 @@ public class GameGUI : MonoBehaviour {
     {
         Texture t = winner ? hudTextures.victoryButton : hudTextures.loseButton;
         Rect r = new Rect((Screen.width * 0.5f) - (t.width * 0.5f), (Screen.height * 0.5f) - (t.height * 0.5f), t.width, t.height);
-        if (GUI.Button(r, t))
+        if (GUI.Button(r, t) && !bFadingOut)
         {
-            // Every click on the button starts another fade coroutine, and each one loads the menu
-            // when it finishes.
+            // Only the first click starts the fade out, which loads the menu when it finishes.
+            bFadingOut = true;
             StartCoroutine(Fade(false, guiFade.outTime));
         }
     }
@@ -196,8 +196,9 @@ public class GameGUI : MonoBehaviour {
 
         Rect varPos = new Rect(xPos, 0.0f, (progressBar.width * Screen.width) * var, (progressBar.height * Screen.height));
 
-        GUI.DrawTextureWithTexCoords(pos, hudTextures.progressBarBG, pos);
-        GUI.DrawTextureWithTexCoords(varPos, hudTextures.progressBarTop, pos);
+        // Texture coordinates run 0 to 1; the fill shows the part of the bar texture it covers.
+        GUI.DrawTextureWithTexCoords(pos, hudTextures.progressBarBG, new Rect(0.0f, 0.0f, 1.0f, 1.0f));
+        GUI.DrawTextureWithTexCoords(varPos, hudTextures.progressBarTop, new Rect(isPlayer1 ? 1 - var : 0.0f, 0.0f, var, 1.0f));
         string s = isPlayer1 ? GameController.instance.Player1RespawnPoints.ToString() : GameController.instance.Player2RespawnPoints.ToString();
         
         Rect r = varPos; //left
@@ -242,12 +243,12 @@ public class GameGUI : MonoBehaviour {
             }
 
             // The fill stays centred on the unit by shrinking from both sides.
-            Rect r = new Rect(pos.x - (healthBarProperties.healthBarWidth * percent * 0.5f * Screen.width),
+            Rect r = new Rect(pos.x - (healthBarProperties.healthBarWidth * percent * 0.5f * sWidth),
                 (Screen.height) - (pos.y) + (healthBarProperties.healthBarYOffset * sHeight),
                 healthBarProperties.healthBarWidth * percent * sWidth,
                 healthBarProperties.healthBarHeight * sHeight);
 
-            Rect background = new Rect(pos.x - (healthBarProperties.healthBarWidth * 0.5f * Screen.width),
+            Rect background = new Rect(pos.x - (healthBarProperties.healthBarWidth * 0.5f * sWidth),
                 (Screen.height) - (pos.y) + (healthBarProperties.healthBarYOffset * sHeight),
                 healthBarProperties.healthBarWidth * sWidth,
                 healthBarProperties.healthBarHeight * sHeight);

@@ -17,6 +17,7 @@ public class MainMenuGUI : MonoBehaviour
     public Texture blackTex;
 
     float fadeAlpha;
+    bool bLoading;
 
     void Start()
     {
@@ -35,9 +36,10 @@ public class MainMenuGUI : MonoBehaviour
         GUI.DrawTexture(new Rect((Screen.width * 0.5f) - (logo.width * 0.5f), logoOffset * Screen.height, logo.width, logo.height), logo);
 
         //draw button (blank)
-        if (GUI.Button(new Rect((Screen.width * 0.5f) - (battleButtonSize * Screen.width * 0.5f), battleButtonYOffset * Screen.height, battleButtonSize * Screen.width, battleButtonSize * 0.25f * Screen.width), string.Empty))
+        if (GUI.Button(new Rect((Screen.width * 0.5f) - (battleButtonSize * Screen.width * 0.5f), battleButtonYOffset * Screen.height, battleButtonSize * Screen.width, battleButtonSize * 0.25f * Screen.width), string.Empty) && !bLoading)
         {
-            // Repeated clicks during the fade start more coroutines, and each one loads the level.
+            // Only the first click starts the fade, which loads the level when it finishes.
+            bLoading = true;
             StartCoroutine(LoadLevel());
         }
 

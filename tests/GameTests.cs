@@ -129,6 +129,13 @@ public class GameTests
 		Host.Frame();
 		Assert.Equal(ControlMatrix.SelectModes.SelectUnit, matrix.selectMode);
 		Assert.DoesNotContain(matrix.waypointScript, wp => wp.bActiveWaypoint);
+
+		// Tapping a selected unit again deselects it and leaves ability mode.
+		Play.Click(Play.Forward1, Play.Row[2]);
+		Play.Click(Play.Forward1, Play.Row[2]);
+		Host.SetMouse(Play.Forward2, Play.Row[2], false);
+		Host.Frame();
+		Assert.Equal(ControlMatrix.SelectModes.SelectUnit, matrix.selectMode);
 	}
 
 	[Fact]
@@ -235,6 +242,10 @@ public class GameTests
 		List<string> labels = Play.Drawn("Label");
 		Assert.Contains("90", labels);
 		Assert.Contains("100", labels);
+		List<Rect> coords = Host.drawn.FindAll(d => d.kind == "TexCoords").ConvertAll(d => d.rect);
+		Assert.Equal(4, coords.Count);
+		Assert.All(coords, c => Assert.True(c.x >= 0 && c.xMax <= 1 && c.y == 0 && c.height == 1));
+		Assert.Equal(0.9f, coords[1].width);
 		Assert.Equal(5, labels.FindAll(l => l == "Soldier(Clone)").Count);
 		Assert.Equal(4, labels.FindAll(l => l == "Wizard(Clone)").Count);
 	}

@@ -1,6 +1,6 @@
 // Plain stand-in for the Unity engine, which is not rebuilt here: immediate-mode GUI with no
 // pixels. Buttons answer the host's mouse; Label, Button and DrawTexture record what they drew
-// this frame in Host.drawn. Layout, fonts and styling beyond names and fontSize are left out.
+// this frame in Host.drawn, and DrawTextureWithTexCoords its texture coordinates too. Layout, fonts and styling beyond names and fontSize are left out.
 using System;
 using System.Collections.Generic;
 
@@ -60,7 +60,11 @@ namespace UnityEngine
 			DrawTexture(position, image);
 		}
 
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { DrawTexture(position, image); }
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
+		{
+			DrawTexture(position, image);
+			Record("TexCoords", image == null ? null : image.name, texCoords);
+		}
 
 		/// <summary>True in a frame the left button is down inside the rect (GUI space: y from the top).</summary>
 		static bool Click(Rect position, string text)

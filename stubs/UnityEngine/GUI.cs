@@ -1,6 +1,7 @@
 // Plain stand-in for the Unity engine, which is not rebuilt here: immediate-mode GUI with no
 // pixels. Buttons answer the host's mouse; Label, Button and DrawTexture record what they drew
-// this frame in Host.drawn, and DrawTextureWithTexCoords its texture coordinates too. Layout, fonts and styling beyond names and fontSize are left out.
+// this frame in Host.drawn, and DrawTextureWithTexCoords its texture coordinates too. Layout,
+// fonts and styling beyond names and fontSize are left out.
 using System;
 using System.Collections.Generic;
 

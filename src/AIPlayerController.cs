@@ -248,8 +248,7 @@ public class AIPlayerController : MonoBehaviour {
 		}
 
 		int rndIndex = Random.Range(0, GameController.instance.Player1ActiveUnits.Count);
-		GameObject go = GameController.instance.Player1ActiveUnits[rndIndex];
-		return go;
+		return GameController.instance.Player1ActiveUnits[rndIndex];
 	}
 	
 	/// <summary>

@@ -81,7 +81,7 @@ public class GameController : MonoBehaviour
 
 		//Wake the units.
 		foreach (GameObject go in AllActiveUnits) {
-			Unit u = (Unit)go.GetComponent<Unit>();
+			Unit u = go.GetComponent<Unit>();
 			u.WakeUnit ();
 		}
 	}
@@ -258,7 +258,7 @@ public class GameController : MonoBehaviour
 		//Get all units, if they aren't the loser, then stop them and tell
 		//them everything is fine and dandy.
 		foreach (GameObject go in AllActiveUnits) {
-			Unit unit = (Unit)go.GetComponent<Unit>();
+			Unit unit = go.GetComponent<Unit>();
 			// Compares the owner enum name against the loser string, so the enum names must match
 			// "Player1" and "Player2" exactly.
 			if(unit.owner.ToString() != loser)

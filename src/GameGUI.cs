@@ -120,8 +120,7 @@ public class GameGUI : MonoBehaviour {
 
             // Screen points have y going up while GUI space has y going down, so the health bar
             // flips y with Screen.height minus pos.y.
-            Vector2 pos2d = Camera.main.WorldToScreenPoint(go.transform.position);
-            Vector2 pos = new Vector2(pos2d.x, pos2d.y);
+            Vector2 pos = Camera.main.WorldToScreenPoint(go.transform.position);
             HUDShowHealth(pos, go, u);
         }
 
@@ -173,7 +172,7 @@ public class GameGUI : MonoBehaviour {
 
         // This is the share of the maximum, so 30 of 100 points gives 0.3. Nothing clamps it, so
         // points above the maximum or below zero overrun the bar.
-        float var = (float)currentRespawnPoints / (float)maxRespawn;
+        float var = (float)currentRespawnPoints / maxRespawn;
 
         float xPos = 0.0f;
         

@@ -172,7 +172,7 @@ public class GameGUI : MonoBehaviour {
 
         // This is the share of the maximum, so 30 of 100 points gives 0.3. Nothing clamps it, so
         // points above the maximum or below zero overrun the bar.
-        float var = (float)currentRespawnPoints / maxRespawn;
+        float fillAmount = (float)currentRespawnPoints / maxRespawn;
 
         float xPos = 0.0f;
         
@@ -188,24 +188,24 @@ public class GameGUI : MonoBehaviour {
 
         if (isPlayer1)
         {
-            // Player 1's bar is anchored to the right, toward the centre. With var 0.3 its fill
-            // starts 70% of the bar width in.
-            xPos += Screen.width * progressBar.width * (1 - var);
+            // Player 1's bar is anchored to the right, toward the centre. With fillAmount 0.3 its
+            // fill starts 70% of the bar width in.
+            xPos += Screen.width * progressBar.width * (1 - fillAmount);
         }
 
-        Rect varPos = new Rect(xPos, 0.0f, (progressBar.width * Screen.width) * var, (progressBar.height * Screen.height));
+        Rect fillPos = new Rect(xPos, 0.0f, (progressBar.width * Screen.width) * fillAmount, (progressBar.height * Screen.height));
 
         // Texture coordinates run 0 to 1; the fill shows the part of the bar texture it covers.
         GUI.DrawTextureWithTexCoords(pos, hudTextures.progressBarBG, new Rect(0.0f, 0.0f, 1.0f, 1.0f));
-        GUI.DrawTextureWithTexCoords(varPos, hudTextures.progressBarTop, new Rect(isPlayer1 ? 1 - var : 0.0f, 0.0f, var, 1.0f));
+        GUI.DrawTextureWithTexCoords(fillPos, hudTextures.progressBarTop, new Rect(isPlayer1 ? 1 - fillAmount : 0.0f, 0.0f, fillAmount, 1.0f));
         string s = isPlayer1 ? GameController.instance.Player1RespawnPoints.ToString() : GameController.instance.Player2RespawnPoints.ToString();
         
-        Rect r = varPos; //left
+        Rect r = fillPos; //left
         GUIStyle gs = "label";
 
         if (!isPlayer1) //right
         {
-            r = new Rect(varPos.xMax - (Screen.width * progressBar.numberOffset), varPos.y, varPos.width, varPos.height);
+            r = new Rect(fillPos.xMax - (Screen.width * progressBar.numberOffset), fillPos.y, fillPos.width, fillPos.height);
             gs = "labelRight";
         }
 
